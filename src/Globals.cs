@@ -105,6 +105,7 @@ public class Globals : MonoBehaviour {
 	/// until the game ends.
 	/// </summary>
 	public void StartGame() {
+		gameStarted = true;
 		for (int i = 0; i < startingFruitNum; i++) {
 			AddFood();
 		}

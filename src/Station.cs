@@ -39,7 +39,7 @@ public class Station : MonoBehaviour {
 	}
 
 	public void SetType (StationType type) {
-
+		SetBools(type);
 	}
 	void Start () {
 		SetNewRequirement();	

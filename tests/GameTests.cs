@@ -213,6 +213,33 @@ public class GameTests : Play {
 	}
 
 	[Fact]
+	public void TheZoomFollowsTheTrainsBoundingBoxUntilACrash () {
+		StartGame();
+		Run(3);
+		Vector2 box = CarHolder.instance.GetBoundingBox();
+		float target = vcam.GetComponent<CamHelper>().Map(System.Math.Max(box.x, box.y), 3.9f, 50, 8, 17);
+		Assert.InRange(vcam.m_Lens.OrthographicSize, target + 0.1f, 9.9f);
+		CrashInTheEntry();
+		float size = vcam.m_Lens.OrthographicSize;
+		Run(1);
+		Assert.Equal(size, vcam.m_Lens.OrthographicSize);
+	}
+
+	[Fact]
+	public void F6GivesTheNewStationTheColourItDrew () {
+		Player.Frame(Step);
+		Random.InitState(9);
+		Run(Step, KeyCode.F6);
+		Random.InitState(9);
+		Random.Range(0, 30);
+		Random.Range(0, 30);
+		int drawn = Random.Range(0, 4);
+		Station station = GameObject.Find("Station 0").GetComponent<Station>();
+		bool[] flags = { station.redActive, station.greenActive, station.blueActive, station.yellowActive };
+		Assert.Equal(Enumerable.Range(0, 4).Select(i => i == drawn), flags);
+	}
+
+	[Fact]
 	public void DebugKeysGrowTheTrainCompleteCitiesAndAddFoodAndStations () {
 		StartGame();
 		Run(1, KeyCode.F2);
