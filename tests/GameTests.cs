@@ -69,7 +69,9 @@ public class GameTests : Play {
 		Run(1, KeyCode.LeftArrow);
 		Assert.Equal(7, Engine.transform.position.x);
 		RunUntil(() => CarHolder.instance.canDie);
-		Run(1.5f, KeyCode.LeftArrow);
+		// One turn a step: Up, pressed before the Left is taken, is ignored.
+		Run(Step, KeyCode.LeftArrow);
+		Run(1.4f, KeyCode.UpArrow);
 		Assert.Equal(CarHolder.FacingDirection.Left, CarHolder.instance.facingDirection);
 		float x = Engine.transform.position.x;
 		Run(1, KeyCode.RightArrow);
@@ -81,16 +83,23 @@ public class GameTests : Play {
 	[Fact]
 	public void FoodAheadLoadsTheFirstEmptyCartAndTheTrainGrows () {
 		StartGame();
-		Food food = Object.Instantiate(globals.foodPrefab);
-		food.SetType(Food.FoodType.Red);
-		food.transform.parent = globals.foodHolder;
-		food.transform.localPosition = new Vector3(7, -12, 0);
+		Food[] food = { Object.Instantiate(globals.foodPrefab), Object.Instantiate(globals.foodPrefab) };
+		food[0].SetType(Food.FoodType.Red);
+		food[1].SetType(Food.FoodType.Blue);
+		for (int i = 0; i < 2; i++) {
+			food[i].transform.parent = globals.foodHolder;
+			food[i].transform.localPosition = new Vector3(7, -12 + 2 * i, 0);
+		}
 		RunUntil(() => globals.blocks.Count == 6);
 		Run(0.5f);
-		Assert.True(food == null);
+		Assert.True(food[0] == null);
 		Assert.Equal(Block.BlockType.Red, globals.blocks[1].blockType);
 		Assert.Equal(Block.BlockType.Empty, globals.blocks[2].blockType);
 		Assert.Equal(1, Count("sound: event:/Item 1 Pick Up"));
+		RunUntil(() => globals.blocks.Count == 7);
+		Run(0.5f);
+		Assert.Equal(Block.BlockType.Blue, globals.blocks[2].blockType);
+		Assert.Equal(1, Count("sound: event:/Item 2 Pick Up"));
 	}
 
 	[Fact]
@@ -136,6 +145,19 @@ public class GameTests : Play {
 		Assert.Equal("Die", globals.deadCarHolder.GetChild(0).GetComponent<Animator>().lastTrigger);
 		Run(0.5f);
 		Assert.True(Music.playing);
+	}
+
+	[Fact]
+	public void AnObstacleInTheEntryStopsTheTrainWithoutCostingALife () {
+		GameObject rock = new GameObject("Rock");
+		rock.tag = "wall";
+		rock.AddComponent<BoxCollider>();
+		rock.transform.position = new Vector3(7, -17, 0);
+		StartGame();
+		Run(4);
+		Assert.Equal(-18, Engine.transform.position.y);
+		Assert.False(Engine.IsMoving());
+		Assert.Equal("3", globals.livesText.text);
 	}
 
 	[Fact]
