@@ -7,7 +7,7 @@ namespace FMOD.Studio {
 	public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
 
 	public class EventInstance {
-		public readonly string path;
+		readonly string path;
 		public bool playing;
 		public readonly Dictionary<int, float> valuesByIndex = new Dictionary<int, float>();
 		public readonly Dictionary<string, float> valuesByName = new Dictionary<string, float>();
