@@ -19,7 +19,7 @@ public static class Program {
 				ConsoleKey key = Console.ReadKey(true).Key;
 				if (key == ConsoleKey.Spacebar) {
 					keys.Add(KeyCode.Space);
-				} else if (Enum.TryParse(key.ToString(), out KeyCode code)) {
+				} else if (Enum.IsDefined(key) && Enum.TryParse(key.ToString(), out KeyCode code)) {
 					keys.Add(code);
 				}
 			}
