@@ -70,7 +70,6 @@ namespace UnityEngine {
 			Time.deltaTime = deltaTime;
 			time += deltaTime;
 			frameCount++;
-			keys.Clear();
 			keys.UnionWith(down);
 			foreach (MonoBehaviour b in Live<MonoBehaviour>()) {
 				if (!b.started) {
