@@ -92,7 +92,7 @@ public class Station : MonoBehaviour {
 
 	/// <summary>
 	/// The entering collider's parent must carry a Block. If several slots share the cart's colour,
-	/// the last one wins.
+	/// the first one not yet completed takes it, or the last one once all of them are.
 	/// </summary>
 	public void ThingsEnteredTrigger(GameObject foodCart) {
 		Block myBlock = foodCart.transform.parent.GetComponent<Block>();
@@ -100,7 +100,7 @@ public class Station : MonoBehaviour {
 		int newElement = 0;
 		bool eq = false;
 		for (int i = 0; i < resourcesWanted.Length; i++) {
-			if (colorElem == (int) resourcesWanted[i].type) {
+			if (colorElem == (int) resourcesWanted[i].type && (!eq || resourcesWanted[newElement].completed)) {
 				eq = true;
 				newElement = i;
 			}

@@ -102,13 +102,19 @@ public class GameTests : Play {
 		Assert.Equal(1, Count("sound: event:/Item 2 Pick Up"));
 	}
 
-	[Fact]
-	public void CartsUnloadWhatAStationAsksForUntilTheCityIsDone () {
+	/// <summary>A station five cells up the entry lane, after the game starts.</summary>
+	Station StationAhead () {
 		StartGame();
 		Station station = Object.Instantiate(globals.stationPrefab);
 		station.transform.parent = globals.stationHolder;
 		station.transform.localPosition = new Vector3(7, -10, 0);
 		Player.Frame(Step);
+		return station;
+	}
+
+	[Fact]
+	public void CartsUnloadWhatAStationAsksForUntilTheCityIsDone () {
+		Station station = StationAhead();
 		station.resourcesWanted[0].type = Station.StationType.Red;
 		station.resourcesWanted[0].reqAmount = 1;
 		station.resourcesWanted[1].type = Station.StationType.Green;
@@ -123,6 +129,18 @@ public class GameTests : Play {
 		Assert.Equal(Block.BlockType.Empty, globals.blocks[1].blockType);
 		Assert.Equal(Block.BlockType.Blue, globals.blocks[3].blockType);
 		Assert.Equal("1", globals.citiesText.text);
+	}
+
+	[Fact]
+	public void SlotsOfOneColourFillInTurn () {
+		Station station = StationAhead();
+		foreach (Station.rsc slot in station.resourcesWanted) {
+			slot.type = Station.StationType.Red;
+			slot.reqAmount = 1;
+		}
+		globals.blocks[1].SetType(Block.BlockType.Red);
+		globals.blocks[2].SetType(Block.BlockType.Red);
+		RunUntil(() => station.cityCompleted);
 	}
 
 	[Fact]
