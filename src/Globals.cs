@@ -260,9 +260,9 @@ public class Globals : MonoBehaviour {
 				block.SetAsCart();
 			}
 
-			// Fires once the train has grown one car past its starting length. SM.FirstCrate
-			// ignores repeat calls.
-			if (blocks.Count == startingMaxCars + 1) {
+			// Fires once the train has grown one car past its starting length; blocks.Count is
+			// still the length before this car. SM.FirstCrate ignores repeat calls.
+			if (blocks.Count == startingMaxCars) {
 				SM.instance.FirstCrate();
 			}
 
