@@ -13,8 +13,7 @@ public class CollectablesManager : MonoBehaviour
         //Get initial reference
         Vector3Int coord = grid.WorldToCell(refBallRed.position);
         print(coord);
-        // The cell index itself, not the cell's world position, is assigned as a position.
-        refBallGreen.position = coord;
+        refBallGreen.position = grid.CellToWorld(coord);
     }
     private void Update()
     {
@@ -36,6 +35,6 @@ public class CollectablesManager : MonoBehaviour
         Vector3Int coord = grid.WorldToCell(refBallRed.position);
 
         //Spawn a collectable there
-        Instantiate(refBallGreen.gameObject, coord, refBallRed.rotation);
+        Instantiate(collectableObj, grid.CellToWorld(coord), refBallRed.rotation);
     }
 }

@@ -53,6 +53,10 @@ namespace UnityEngine {
 			Vector3 p = position - transform.position;
 			return new Vector3Int(Mathf.FloorToInt(p.x), Mathf.FloorToInt(p.y), Mathf.FloorToInt(p.z));
 		}
+
+		public Vector3 CellToWorld (Vector3Int cell) {
+			return transform.position + cell;
+		}
 	}
 
 	public class Rigidbody : Component { }
