@@ -28,10 +28,10 @@ public class CamHelper : MonoBehaviour
         // and is clamped outside that range, e.g. 26.95 gives 12.5.
         float cameraSize = Map(distance, 3.9f, 50, 8, 17);
 
-        float speed = cam.m_Lens.OrthographicSize;
+        float currentSize = cam.m_Lens.OrthographicSize;
         // The lens moves 1% of the way toward the target each frame, so the zoom eases in and its
         // pace depends on frame rate.
-        cam.m_Lens.OrthographicSize = speed * 0.99f + cameraSize * 0.01f;
+        cam.m_Lens.OrthographicSize = currentSize * 0.99f + cameraSize * 0.01f;
     }
     public float Map(float x, float in_min, float in_max, float out_min, float out_max)
     {

@@ -35,9 +35,9 @@ public class GM : MonoBehaviour
     public void FindHead()
 	{
         // The lookup is by name, so it needs an active object called "Block 0".
-        Transform pelvisTransform = GameObject.Find("Block 0").transform;
-        cam.Follow = pelvisTransform;
-        cam.LookAt = pelvisTransform;
+        Transform headTransform = GameObject.Find("Block 0").transform;
+        cam.Follow = headTransform;
+        cam.LookAt = headTransform;
     }
     /// <summary>
     /// Tracks the furthest extents blocks[0] has ever reached. They start at zero, so the origin is
@@ -63,14 +63,14 @@ public class GM : MonoBehaviour
         {
             negY = block.position.y;
         }
-        float a = Mathf.Abs(negX - posX);
-        float b = Mathf.Abs(negY - posY);
+        float xSpan = Mathf.Abs(negX - posX);
+        float ySpan = Mathf.Abs(negY - posY);
         float xDistance = Mathf.Abs(negX) > Mathf.Abs(posX) ? Mathf.Abs(negX) : Mathf.Abs(posX);
         float yDistance = Mathf.Abs(posY) > Mathf.Abs(negY) ? Mathf.Abs(posY) : Mathf.Abs(negY);
 
         // The larger span is rounded to whole units. A zoom starts only past 15 and only when the
         // span exceeds the last trigger, so this never zooms back in.
-        furthestXY = a > b ? a : b;
+        furthestXY = xSpan > ySpan ? xSpan : ySpan;
         furthestXY = Mathf.RoundToInt(furthestXY);
         if (furthestXY > 15 && furthestXY > lastFurthestXY)
         {

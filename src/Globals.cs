@@ -311,17 +311,17 @@ public class Globals : MonoBehaviour {
 			Food fi = Instantiate(foodPrefab);
 			fi.name = "Food " + foodAddedNum.ToString();
 			// The int overload excludes the upper bound, so 0 to 3 maps to the four colours.
-			int test = Random.Range(0, 4);
-			if (test == 0) {
+			int randomType = Random.Range(0, 4);
+			if (randomType == 0) {
 				fi.SetType(Food.FoodType.Red);
 			}
-			if (test == 1) {
+			if (randomType == 1) {
 				fi.SetType(Food.FoodType.Green);
 			}
-			if (test == 2) {
+			if (randomType == 2) {
 				fi.SetType(Food.FoodType.Blue);
 			}
-			if (test == 3) {
+			if (randomType == 3) {
 				fi.SetType(Food.FoodType.Yellow);
 			}
 			fi.transform.parent = foodHolder;
@@ -356,17 +356,17 @@ public class Globals : MonoBehaviour {
 		if (clearSpace) {
 			Station si = Instantiate(stationPrefab);
 			si.name = "Station " + stationAddedNum.ToString();
-			int test = Random.Range(0, 4);
-			if (test == 0) {
+			int randomType = Random.Range(0, 4);
+			if (randomType == 0) {
 				si.SetType(Station.StationType.Red);
 			}
-			if (test == 1) {
+			if (randomType == 1) {
 				si.SetType(Station.StationType.Green);
 			}
-			if (test == 2) {
+			if (randomType == 2) {
 				si.SetType(Station.StationType.Blue);
 			}
-			if (test == 3) {
+			if (randomType == 3) {
 				si.SetType(Station.StationType.Yellow);
 			}
 			si.transform.parent = stationHolder;
