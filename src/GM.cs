@@ -65,8 +65,6 @@ public class GM : MonoBehaviour
         }
         float xSpan = Mathf.Abs(negX - posX);
         float ySpan = Mathf.Abs(negY - posY);
-        float xDistance = Mathf.Abs(negX) > Mathf.Abs(posX) ? Mathf.Abs(negX) : Mathf.Abs(posX);
-        float yDistance = Mathf.Abs(posY) > Mathf.Abs(negY) ? Mathf.Abs(posY) : Mathf.Abs(negY);
 
         // The larger span is rounded to whole units. A zoom starts only past 15 and only when the
         // span exceeds the last trigger, so this never zooms back in.

@@ -136,12 +136,7 @@ public class MoveTracker : MonoBehaviour {
 			}
 		}
 		RaycastHit hit;
-		bool ray = false;
 		if (Physics.Raycast(trainHead.position,  moveVec, out hit, 1f)) {
-			ray = true;
-		}
-
-		if (ray) {
 			if (hit.transform.tag == "car" || hit.transform.tag == "wall") {
 				activatedUserMovement  = true;
 				userInputtedMovement = false;

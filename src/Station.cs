@@ -79,7 +79,7 @@ public class Station : MonoBehaviour {
 					randStation = (StationType) cat;
 				}
 			} else {	
-			resourcesWanted[i].type = (StationType) randStation;}
+			resourcesWanted[i].type = randStation;}
 			SetBools(randStation);
 			// Random.Range with ints excludes 10, so each request is between 4 and 9 goods.
 			resourcesWanted[i].reqAmount = Random.Range(4, 10);
@@ -142,7 +142,6 @@ public class Station : MonoBehaviour {
 	}
 
 	void CheckComplete () {
-		int thing = resourcesWanted.Length;
 		int amountCompleted = 0;
 		foreach (rsc res in resourcesWanted) {
 			if (res.completed) {
@@ -160,7 +159,7 @@ public class Station : MonoBehaviour {
 		if (amountCompleted == 3) {
 			FMODUnity.RuntimeManager.PlayOneShot("event:/City Level Up 3", Vector3.zero);
 		}
-		if (amountCompleted >= thing) {
+		if (amountCompleted >= resourcesWanted.Length) {
 			cityCompleted = true;
 			Globals.instance.CompleteCity();
 			switch (City) { 
