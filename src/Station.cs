@@ -63,30 +63,30 @@ public class Station : MonoBehaviour {
 	
 	void SetNewRequirement () {
 		for (int i = 0; i < resourcesWanted.Length; i ++) {
-			StationType randStation = (StationType) Random.Range(0, 4);
+			StationType randomType = (StationType) Random.Range(0, 4);
 			// Only the second slot is kept from matching the first. When it collides, it steps to
 			// the next colour, wrapping 3 back to 0.
 			if (i == 1) {
-				if (randStation != resourcesWanted[0].type) {
-					resourcesWanted[i].type = randStation;
+				if (randomType != resourcesWanted[0].type) {
+					resourcesWanted[i].type = randomType;
 				} else {
-					int cat = (int)randStation;
-					cat ++;
-					if (cat > 3) {
-						cat = 0;
+					int nextType = (int)randomType;
+					nextType ++;
+					if (nextType > 3) {
+						nextType = 0;
 					}
-					resourcesWanted[i].type = (StationType)cat;
-					randStation = (StationType) cat;
+					resourcesWanted[i].type = (StationType)nextType;
+					randomType = (StationType) nextType;
 				}
 			} else {	
-			resourcesWanted[i].type = randStation;}
-			SetBools(randStation);
+			resourcesWanted[i].type = randomType;}
+			SetBools(randomType);
 			// Random.Range with ints excludes 10, so each request is between 4 and 9 goods.
 			resourcesWanted[i].reqAmount = Random.Range(4, 10);
 			resourcesWanted[i].currentAmount = 0;
 			resourcesWanted[i].counter.text = resourcesWanted[i].currentAmount + "/" + resourcesWanted[i].reqAmount;
 			// GM.icons is indexed by colour number and needs at least four entries.
-			resourcesWanted[i].icon.sprite = GM.instance.icons[(int) randStation];
+			resourcesWanted[i].icon.sprite = GM.instance.icons[(int) randomType];
 		}
 	}
 
